@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class Multifalse : MonoBehaviour {
+ 	void Start () {
+		GetComponent<UILabel> ().multiLine = false;
+	}
+}

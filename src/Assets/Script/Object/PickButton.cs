@@ -1,0 +1,23 @@
+using UnityEngine;
+
+public class PickButton : MonoBehaviour {
+	UITexture UT;
+	BoxCollider BC;
+
+	public void OnClicked (){
+		if(UT == null)
+			UT = GetComponent<UITexture>();
+		
+		if(BC == null)
+			BC = GetComponent<BoxCollider>();
+
+		UT.color = Color.black;
+		BC.enabled = false;
+		Invoke ("Active", 0.5f);
+	}
+
+	void Active(){
+		UT.color = Color.white;
+		BC.enabled = true;
+	}
+}

@@ -1,0 +1,16 @@
+using UnityEngine;
+using UnityEngine.UI;
+using UnityEngine.SceneManagement;
+
+public class ServerSelect : MonoBehaviour
+{
+    public int Server = 1;
+
+    public void SS()
+    {
+        PlayerPrefs.SetInt("ServerSelect", Server);
+        PlayerPrefs.Save();
+        PhotonNetwork.Disconnect();
+        SceneManager.LoadScene(0);
+    }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class LangLabel : MonoBehaviour {
+	public string Key;
+
+	void Start () {
+		GetComponent<UILabel>().text = LangManager.LM.getLang(Key);
+	}
+	
+	
+}
