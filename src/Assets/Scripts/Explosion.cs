@@ -22,7 +22,7 @@ public class Explosion : MonoBehaviour
                 myArray[0] = coll.transform.position;
                 myArray[1] = PC.PlayerName;
 
-                Player_Controller c = coll.transform.parent.GetComponent<Player_Controller>();
+                Player_Controller c = coll.GetComponent<Player_Controller>();
                 if (c.PCTeam == PunTeams.Team.blue)
                 {
                     coll.GetComponent<PhotonView>().RPC("HitRPC", PhotonTargets.All, myArray);

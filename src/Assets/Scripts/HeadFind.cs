@@ -1,0 +1,8 @@
+using UnityEngine;
+///////////////////////////////////////////
+// HeadFind 술래 스킨의 머리 (1인칭에서 숨김)
+///////////////////////////////////////////
+public class HeadFind : MonoBehaviour
+{
+    public Transform Head;
+}
