@@ -91,6 +91,7 @@ public static class PhotonNetwork
     /// The rooms of the in-process server.
     public static readonly List<Room> Rooms = new List<Room>();
     static int lastViewId;
+    static readonly List<GameObject> spawned = new List<GameObject>();
 
     public static bool autoCleanUpPlayerObjects { get; set; }
     public static bool autoJoinLobby { get; set; }
@@ -131,6 +132,8 @@ public static class PhotonNetwork
     static void Leave()
     {
         if (room == null) return;
+        foreach (GameObject g in spawned) UnityEngine.Object.Destroy(g);
+        spawned.Clear();
         room.PlayerCount--;
         if (room.PlayerCount <= 0) Rooms.Remove(room);
         room = null;
@@ -185,6 +188,7 @@ public static class PhotonNetwork
         if (pv != null) { pv.viewID = ++lastViewId; pv.ownerId = owner; pv.instantiationData = data; }
         go.transform.position = position;
         go.transform.rotation = rotation;
+        spawned.Add(go);
         go.SetActive(true);
         return go;
     }

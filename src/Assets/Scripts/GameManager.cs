@@ -159,6 +159,7 @@ public class GameManager : MonoBehaviour
         {
             GameObject g = PhotonNetwork.Instantiate("JoinPlayer", Vector3.zero, Quaternion.identity, 0, new object[] { NickName, getLevel() });
             MyJoin = g.GetComponent<JoinPlayer>();
+            Next(0);
         }
         if (GameTimes > 0 && (step == 3 || step == 4))
         {
