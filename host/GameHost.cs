@@ -109,7 +109,7 @@ public class GameHost
                     if (a[0] == "kr") lm.LangChangeKR(); else if (a[0] == "jp") lm.LangChangeJP(); else if (a[0] == "th") lm.LangChangeTH(); else lm.LangChangeUS();
                 });
                 break;
-            case "joymode": Click(null, () => Find<Joyset>().JoyStick()); break;
+            case "joymode": Click(null, () => { ui.OptionOpen(); Find<Joyset>().JoyStick(); }); break;
             case "music":
                 Once(() => { Find<MusicOption>().GetComponent<UISlider>().value = F(a[0]); SoundManager.SM.MusicVolume(F(a[0])); });
                 break;
