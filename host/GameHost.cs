@@ -131,8 +131,8 @@ public class GameHost
                     }
                 });
                 break;
-            case "list": Click(null, () => { ui.ListClose(); ui.ListOpen(); }); break;
-            case "users": Click(null, () => { ui.List2.SetActive(false); ui.List2.SetActive(true); }); break;
+            case "list": Click(null, () => { Reopen(ui.List); ui.List2.SetActive(false); Reopen(ui.List2); }); break;
+            case "users": Click(null, () => Reopen(ui.List2)); break;
             case "chat": Once(() => gm.MyJoin.ChatSend(rest)); break;
             case "reconnect": Click(ViewManager.VM.Reconnect, () => ServerManager.SM.conntimeim()); break;
             case "change":
@@ -185,6 +185,14 @@ public class GameHost
             if (t != null) return t;
         }
         return null;
+    }
+
+    // A panel opened again comes into view again.
+    void Reopen(GameObject panel)
+    {
+        panel.SetActive(false);
+        shown.Remove(panel.GetComponent<UILabel>());
+        panel.SetActive(true);
     }
 
     static GameObject Any(GameObject x, GameObject y) { return y.activeInHierarchy ? y : x; }

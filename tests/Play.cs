@@ -62,6 +62,36 @@ public sealed class Play : IDisposable
         return p;
     }
 
+    /// A named player whose first round gives it this team (the seed picks the roles).
+    public static Play InTeam(PunTeams.Team team)
+    {
+        for (int seed = 1; ; seed++)
+        {
+            Play p = Named("Alice", seed);
+            p.Do("wait 3");
+            if (GameManager.GM.Team == team) return p;
+            p.Dispose();
+        }
+    }
+
+    /// Places the first AI hider this far in front of the local player (arranging the scene).
+    public static UnityEngine.Transform Front(float distance)
+    {
+        UnityEngine.Transform me = GameManager.GM.MyPlayer.transform;
+        UnityEngine.Transform hider = GameManager.GM.Hider.GetChild(0);
+        if (hider == me) hider = GameManager.GM.Hider.GetChild(1);
+        hider.position = me.position + me.forward * distance + new UnityEngine.Vector3(0f, 0.5f, 0f);
+        return hider;
+    }
+
+    /// The screen point `where` gives for a player, as "X Y".
+    public string PointOf(string name)
+    {
+        System.Text.RegularExpressions.Match m = System.Text.RegularExpressions.Regex.Match(Do("where"), "Where: player " + System.Text.RegularExpressions.Regex.Escape(name) + ".* at (\\d+) (\\d+)");
+        Assert.True(m.Success, name + " is not in view");
+        return m.Groups[1].Value + " " + m.Groups[2].Value;
+    }
+
     public void Dispose() { File.Delete(Prefs); }
 }
 

@@ -8,7 +8,8 @@ namespace UnityEngine
     public class Object
     {
         internal bool destroyed;
-        public string name = "";
+        string objectName = "";
+        public virtual string name { get { return objectName; } set { objectName = value; } }
 
         static bool Dead(Object o) { return (object)o == null || o.destroyed; }
         public static bool operator ==(Object a, Object b) { return Dead(a) || Dead(b) ? Dead(a) && Dead(b) : ReferenceEquals(a, b); }
@@ -137,6 +138,7 @@ namespace UnityEngine
     public class Component : Object
     {
         public GameObject gameObject { get; internal set; }
+        public override string name { get { return gameObject != null ? gameObject.name : base.name; } set { if (gameObject != null) gameObject.name = value; else base.name = value; } }
         public Transform transform { get { return gameObject.transform; } }
         public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
         public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
