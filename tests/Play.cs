@@ -84,6 +84,13 @@ public sealed class Play : IDisposable
         return hider;
     }
 
+    /// Sends the AI taggers far away, so that they find no one for a while (arranging the scene).
+    public static void TaggersAway()
+    {
+        UnityEngine.Transform seekers = GameManager.GM.Seeker;
+        for (int i = 0; i < seekers.childCount; i++) seekers.GetChild(i).position = new UnityEngine.Vector3(300f, 0f, 300f);
+    }
+
     /// The screen point `where` gives for a player, as "X Y".
     public string PointOf(string name)
     {
