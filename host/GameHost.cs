@@ -44,14 +44,12 @@ public class GameHost
         if (hold > 0 && --hold == 0 && done != null) done();
     }
 
-    /// Runs a command to its end (tests): its frames, then one more.
+    /// Runs a command to its end: the frames it holds (one at least).
     public void Do(string line)
     {
         Apply(line);
         while (hold > 0) Step();
     }
-
-    public void Wait(float seconds) { Do("wait " + seconds.ToString(CultureInfo.InvariantCulture)); }
 
     static float F(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
 
@@ -83,6 +81,16 @@ public class GameHost
     }
 
     public void Apply(string line)
+    {
+        try { Command(line); }
+        catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException)
+        {
+            output.WriteLine("(bad command: " + line + ")");
+            Hold(0f, null, null);
+        }
+    }
+
+    void Command(string line)
     {
         string cmd = line.Split(' ')[0].Trim();
         string rest = line.Length > cmd.Length ? line.Substring(cmd.Length + 1) : "";

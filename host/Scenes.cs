@@ -340,7 +340,7 @@ public static class Scenes
         return p;
     }
 
-    static GameObject Prop(int t, int n)
+    static GameObject Prop(int n)
     {
         GameObject g = new GameObject("Item " + n);
         g.SetActive(false);
@@ -410,7 +410,7 @@ public static class Scenes
             for (int n = 1; n <= 70; n++)
             {
                 int prop = n;
-                Resources.Register("Player/Item/" + t + "/Item " + n, () => Prop(map, prop));
+                Resources.Register("Player/Item/" + t + "/Item " + n, () => Prop(prop));
             }
         }
         for (int n = 1; n <= 3; n++)

@@ -5,13 +5,6 @@ public class ItemTests
 {
     static Transform Me { get { return GameManager.GM.MyPlayer.transform; } }
 
-    static Play Seeking()
-    {
-        Play p = Play.InTeam(PunTeams.Team.red);
-        p.Do("wait 30");
-        return p;
-    }
-
     static string PickUp(Play p, string item)
     {
         GameObject g = Object.Instantiate(Resources.Load("Object/" + item), Me.position + new Vector3(0f, 1.5f, 0f), Quaternion.identity) as GameObject;
@@ -24,7 +17,7 @@ public class ItemTests
     [Fact]
     public void HealGivesAHeartBack()
     {
-        using Play p = Seeking();
+        using Play p = Play.Seeking();
         p.Do("turn 0 -3 0.5", "tap", "wait 1.1");
         Assert.Equal("♥♥♥♥", GameManager.GM.HM.UL.text);
         Assert.Contains("Info: Health has been recovered", PickUp(p, "S_Heal") + p.Do("wait 4"));
@@ -34,7 +27,7 @@ public class ItemTests
     [Fact]
     public void SpeedMakesTheSameMoveGoFarther()
     {
-        using Play p = Seeking();
+        using Play p = Play.Seeking();
         Vector3 a = Me.position;
         p.Do("move 0 1 1", "wait 1");
         float plain = Vector3.Distance(a, Me.position);
@@ -47,14 +40,14 @@ public class ItemTests
     [Fact]
     public void HintNamesAHidersProp()
     {
-        using Play p = Seeking();
+        using Play p = Play.Seeking();
         Assert.Matches(@"Info: Hint : \[.+\]", PickUp(p, "S_Hint") + p.Do("wait 6"));
     }
 
     [Fact]
     public void BombItemShowsTheBombButton()
     {
-        using Play p = Seeking();
+        using Play p = Play.Seeking();
         PickUp(p, "S_Boom");
         Assert.True(GameManager.GM.JC.BoomButton2.activeInHierarchy || GameManager.GM.JC.BoomButton1.activeInHierarchy);
     }
@@ -62,7 +55,7 @@ public class ItemTests
     [Fact]
     public void SearchArrowTurnsTowardAHiderAndShrinksAway()
     {
-        using Play p = Seeking();
+        using Play p = Play.Seeking();
         PickUp(p, "S_Search");
         Object_Arrow arrow = Me.gameObject.GetComponentInChildren<Object_Arrow>();
         Assert.NotNull(arrow);

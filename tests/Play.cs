@@ -74,6 +74,14 @@ public sealed class Play : IDisposable
         }
     }
 
+    /// A tagger in the seek phase.
+    public static Play Seeking()
+    {
+        Play p = InTeam(PunTeams.Team.red);
+        p.Do("wait 30");
+        return p;
+    }
+
     /// Places the first AI hider this far in front of the local player (arranging the scene).
     public static UnityEngine.Transform Front(float distance)
     {

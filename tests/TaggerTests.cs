@@ -3,17 +3,10 @@ using Xunit;
 
 public class TaggerTests
 {
-    static Play Seeking()
-    {
-        Play p = Play.InTeam(PunTeams.Team.red);
-        p.Do("wait 30");
-        return p;
-    }
-
     [Fact]
     public void TapOnAHiderFindsItAndHealsAHeart()
     {
-        using Play p = Seeking();
+        using Play p = Play.Seeking();
         p.Do("turn 0 -3 0.5", "tap", "wait 1.1");
         Assert.Equal("♥♥♥♥", GameManager.GM.HM.UL.text);
         Transform hider = Play.Front(3f);
@@ -30,7 +23,7 @@ public class TaggerTests
     [Fact]
     public void MissesCostHeartsUntilDeathButNotInTheLastSeconds()
     {
-        using Play p = Seeking();
+        using Play p = Play.Seeking();
         p.Do("turn 0 -3 0.5");
         GameManager.GM.GameTimes = 40f;
         p.Do("tap", "wait 1.1");
@@ -48,7 +41,7 @@ public class TaggerTests
     [Fact]
     public void FarHiderIsOutOfReach()
     {
-        using Play p = Seeking();
+        using Play p = Play.Seeking();
         Transform hider = Play.Front(7f);
         string screen = p.Do("tap " + p.PointOf(hider.GetComponent<Player_Controller>().PlayerName), "wait 1");
         Assert.Contains("Info: Distance is far", screen);
@@ -58,7 +51,7 @@ public class TaggerTests
     [Fact]
     public void BombFindsAHiderInItsBlast()
     {
-        using Play p = Seeking();
+        using Play p = Play.Seeking();
         GameManager.GM.JC.BoomButton1.SetActive(true);
         GameManager.GM.JC.BoomButton2.SetActive(true);
         Player_Controller hider = Play.Front(12f).GetComponent<Player_Controller>();
@@ -83,7 +76,7 @@ public class TaggerTests
     [Fact]
     public void SticksMoveTurnAndJump()
     {
-        using Play p = Seeking();
+        using Play p = Play.Seeking();
         Transform me = GameManager.GM.MyPlayer.transform;
         Vector3 start = me.position;
         p.Do("move 0 1 2");

@@ -134,9 +134,7 @@ namespace UnityEngine
         /// Forgets what was read, so the next access reads the file again (a new start).
         public static void Reload() { data = null; }
         public static void DeleteKey(string key) { Data.Remove(key); }
-        public static bool HasKey(string key) { return Data.ContainsKey(key); }
         public static int GetInt(string key, int defaultValue) { return Data.TryGetValue(key, out string v) ? int.Parse(v, CultureInfo.InvariantCulture) : defaultValue; }
-        public static float GetFloat(string key, float defaultValue) { return Data.TryGetValue(key, out string v) ? float.Parse(v, CultureInfo.InvariantCulture) : defaultValue; }
         public static string GetString(string key, string defaultValue) { return Data.TryGetValue(key, out string v) ? v : defaultValue; }
         public static void SetInt(string key, int value) { Data[key] = value.ToString(CultureInfo.InvariantCulture); }
         public static void SetFloat(string key, float value) { Data[key] = value.ToString("R", CultureInfo.InvariantCulture); }
@@ -179,7 +177,6 @@ namespace UnityEngine
         public Avatar avatar { get; set; }
         public float GetFloat(string name) { return floats.TryGetValue(name, out float f) ? f : 0f; }
         public void SetFloat(string name, float value) { floats[name] = value; }
-        public bool GetBool(string name) { return bools.TryGetValue(name, out bool b) && b; }
         public void SetBool(string name, bool value) { bools[name] = value; }
     }
 

@@ -37,7 +37,6 @@ namespace UnityEngine
         public static float time { get; internal set; }
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float deltaTime { get { return fixedDeltaTime; } }
-        public static int frameCount { get; internal set; }
     }
 
     /// The engine's frame loop, run by the host.
@@ -230,7 +229,6 @@ namespace UnityEngine
             if (pendingScene.HasValue) LoadNow(pendingScene.Value);
             if (AfterFrame != null) AfterFrame();
             Time.time += Time.fixedDeltaTime;
-            Time.frameCount++;
         }
 
         static void LoadNow(int index)

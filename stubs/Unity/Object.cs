@@ -50,7 +50,6 @@ namespace UnityEngine
         public string tag = "Untagged";
         public Transform transform { get; private set; }
 
-        public GameObject() : this("GameObject") { }
         public GameObject(string name)
         {
             this.name = name;
@@ -168,7 +167,6 @@ namespace UnityEngine
 
         public void Invoke(string methodName, float time) { EngineLoop.AddInvoke(this, methodName, time, -1f); }
         public void InvokeRepeating(string methodName, float time, float repeatRate) { EngineLoop.AddInvoke(this, methodName, time, repeatRate); }
-        public void CancelInvoke() { EngineLoop.CancelInvokes(this); }
         public Coroutine StartCoroutine(string methodName) { return EngineLoop.StartCoroutine(this, methodName); }
         public void StopCoroutine(string methodName) { EngineLoop.StopCoroutines(this, methodName); }
     }

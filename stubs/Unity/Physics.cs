@@ -76,7 +76,6 @@ namespace UnityEngine
     {
         public Collider collider { get; internal set; }
         public Transform transform { get { Rigidbody rb = collider.attachedRigidbody; return rb != null ? rb.transform : collider.transform; } }
-        public GameObject gameObject { get { return transform.gameObject; } }
     }
 
     public struct RaycastHit
