@@ -15,10 +15,17 @@ public static class Scenes
         return g;
     }
 
-    static GameObject Root(string name, List<GameObject> roots)
+    // An inactive root: its scripts wake when it is activated, after it is built and wired.
+    static GameObject Inactive(string name)
     {
         GameObject g = new GameObject(name);
         g.SetActive(false);
+        return g;
+    }
+
+    static GameObject Root(string name, List<GameObject> roots)
+    {
+        GameObject g = Inactive(name);
         roots.Add(g);
         return g;
     }
@@ -54,8 +61,7 @@ public static class Scenes
 
     static void BuildLogo()
     {
-        GameObject logo = new GameObject("Logo");
-        logo.SetActive(false);
+        GameObject logo = Inactive("Logo");
         logo.AddComponent<UITexture>();
         Logo l = logo.AddComponent<Logo>();
         l.logo1 = Named<Texture>("logo kr");
@@ -293,8 +299,7 @@ public static class Scenes
 
     static GameObject Map(int t)
     {
-        GameObject map = new GameObject("Map " + t);
-        map.SetActive(false);
+        GameObject map = Inactive("Map " + t);
         Relocate r = map.AddComponent<Relocate>();
         GameObject land = Placed("Land", map.transform, t, new Vector3(-26f, 0f, -10f));
         land.layer = LandLayer;
@@ -317,8 +322,7 @@ public static class Scenes
 
     static GameObject Player()
     {
-        GameObject p = new GameObject("Player");
-        p.SetActive(false);
+        GameObject p = Inactive("Player");
         p.tag = "Player";
         Player_Controller pc = p.AddComponent<Player_Controller>();
         pc.rb = p.AddComponent<Rigidbody>();
@@ -342,8 +346,7 @@ public static class Scenes
 
     static GameObject Prop(int n)
     {
-        GameObject g = new GameObject("Item " + n);
-        g.SetActive(false);
+        GameObject g = Inactive("Item " + n);
         g.tag = "Player";
         g.AddComponent<MeshRenderer>();
         g.AddComponent<BoxCollider>();
@@ -352,8 +355,7 @@ public static class Scenes
 
     static GameObject Skin(int n)
     {
-        GameObject g = new GameObject("Skin " + n);
-        g.SetActive(false);
+        GameObject g = Inactive("Skin " + n);
         Obj("Body", g.transform).AddComponent<CapsuleCollider>();
         GameObject head = Obj("Head", g.transform);
         head.transform.localPosition = new Vector3(0f, 1.6f, 0f);
@@ -363,8 +365,7 @@ public static class Scenes
 
     static GameObject Networked<T>(string name) where T : MonoBehaviour, new()
     {
-        GameObject g = new GameObject(name);
-        g.SetActive(false);
+        GameObject g = Inactive(name);
         g.AddComponent<PhotonView>();
         g.AddComponent<T>();
         return g;
@@ -381,8 +382,7 @@ public static class Scenes
 
     static GameObject Item(string name, int type)
     {
-        GameObject g = new GameObject(name);
-        g.SetActive(false);
+        GameObject g = Inactive(name);
         g.AddComponent<Object_Item>().Type = type;
         g.AddComponent<Tween>();
         BoxCollider c = g.AddComponent<BoxCollider>();
@@ -393,8 +393,7 @@ public static class Scenes
 
     static GameObject Effect(string name, bool sound)
     {
-        GameObject g = new GameObject(name);
-        g.SetActive(false);
+        GameObject g = Inactive(name);
         g.AddComponent<ParticleSystem>();
         if (sound) g.AddComponent<AudioSource>();
         return g;
@@ -438,8 +437,7 @@ public static class Scenes
         }
         Resources.Register("Object/Boom", () =>
         {
-            GameObject g = new GameObject("Boom");
-            g.SetActive(false);
+            GameObject g = Inactive("Boom");
             g.AddComponent<Rigidbody>();
             g.AddComponent<BoxCollider>().size = new Vector3(0.3f, 0.3f, 0.3f);
             g.AddComponent<Object_Boom>();
@@ -447,8 +445,7 @@ public static class Scenes
         });
         Resources.Register("Object/Explosion", () =>
         {
-            GameObject g = new GameObject("Explosion");
-            g.SetActive(false);
+            GameObject g = Inactive("Explosion");
             SphereCollider s = g.AddComponent<SphereCollider>();
             s.radius = 3f;
             s.isTrigger = true;
@@ -457,8 +454,7 @@ public static class Scenes
         });
         Resources.Register("Object/Arrow", () =>
         {
-            GameObject g = new GameObject("Arrow");
-            g.SetActive(false);
+            GameObject g = Inactive("Arrow");
             g.AddComponent<Object_Arrow>();
             return g;
         });
@@ -483,8 +479,7 @@ public static class Scenes
         });
         Resources.Register("UI/Gold", () =>
         {
-            GameObject g = new GameObject("GoldCount");
-            g.SetActive(false);
+            GameObject g = Inactive("GoldCount");
             Object_UIGold gold = g.AddComponent<Object_UIGold>();
             gold.UL = g.AddComponent<UILabel>();
             gold.AS = g.AddComponent<AudioSource>();

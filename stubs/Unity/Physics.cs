@@ -111,11 +111,16 @@ namespace UnityEngine
 
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask)
         {
+            return Cast(Colliders(), origin, direction, out hitInfo, maxDistance, layerMask);
+        }
+
+        static bool Cast(List<Collider> colliders, Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask)
+        {
             hitInfo = new RaycastHit();
             Vector3 d = direction.normalized;
             float best = maxDistance;
             bool hit = false;
-            foreach (Collider c in Colliders())
+            foreach (Collider c in colliders)
             {
                 if ((layerMask & (1 << c.gameObject.layer)) == 0) continue;
                 float t;
@@ -149,6 +154,7 @@ namespace UnityEngine
         {
             float dt = Time.fixedDeltaTime;
             int land = 1 << LayerMask.NameToLayer("Land");
+            List<Collider> all = Colliders();
             foreach (GameObject g in EngineLoop.Objects())
             {
                 if (!g.activeInHierarchy) continue;
@@ -161,7 +167,7 @@ namespace UnityEngine
                 Vector3 p = g.transform.position;
                 Vector3 n = p + v * dt;
                 RaycastHit h;
-                if (v.y <= 0f && Raycast(new Vector3(n.x, p.y + 0.5f, n.z), Vector3.down, out h, 0.5f + (p.y - n.y) + 0.01f, land))
+                if (v.y <= 0f && Cast(all, new Vector3(n.x, p.y + 0.5f, n.z), Vector3.down, out h, 0.5f + (p.y - n.y) + 0.01f, land))
                 {
                     n.y = h.point.y;
                     v.y = 0f;
@@ -169,7 +175,6 @@ namespace UnityEngine
                 rb.velocity = v;
                 g.transform.position = n;
             }
-            List<Collider> all = Colliders();
             HashSet<(Collider, Collider)> now = new HashSet<(Collider, Collider)>();
             for (int i = 0; i < all.Count; i++)
             {
