@@ -88,6 +88,11 @@ public class GameHost
             output.WriteLine("(bad command: " + line + ")");
             Hold(0f, null, null);
         }
+        catch (NullReferenceException) when (GameManager.GM == null)
+        {
+            output.WriteLine("(not on the screen)");
+            Hold(0f, null, null);
+        }
     }
 
     void Command(string line)
@@ -108,7 +113,7 @@ public class GameHost
             case "color": Click(null, () => { ui.OptionOpen(); ui.Option.GetComponentInChildren<NickLoad>().getColor(); }); break;
             case "server": Click(null, () => ServerSelects()[int.Parse(a[0])].SS()); break;
             case "channel":
-                Click(null, () => ServerManager.SM.OnJoinChannel(a.Length > 0 ? a[0] : "", a.Length > 1 && a[1] == "secret"));
+                Click(null, () => ServerManager.SM.OnJoinChannel(a.Length > 0 ? a[0] : "", a.Length < 2 || a[1] != "secret"));
                 break;
             case "lang":
                 Click(null, () =>

@@ -6,6 +6,7 @@ public class StartTests
     public void NewUserConnectsAndIsAskedForANickname()
     {
         using Play p = new Play();
+        Assert.Contains("(not on the screen)", p.Do("jump"));
         string screen = p.Do("wait 5");
         Assert.Contains("Alert: Server Connecting", screen);
         Assert.Contains("NickTitle: Nickname", screen);

@@ -161,7 +161,7 @@ public class GameManager : MonoBehaviour
             MyJoin = g.GetComponent<JoinPlayer>();
             Next(0);
         }
-        if (GameTimes > 0 && (step == 3 || step == 4))
+        if (GameTimes > 0 && (GameReady != null || GameStart != null))
         {
             GameTimes -= Time.deltaTime;
             string t = ((int)GameTimes / 60) + ":" + ((int)GameTimes % 60).ToString("00");
@@ -206,7 +206,7 @@ public class GameManager : MonoBehaviour
         else if (step == 3 && GameTimes <= SeekTime)
         {
             PhotonNetwork.Destroy(GameReady.gameObject);
-            Phase("GameStart", 0);
+            Phase("GameStart", (int)(PhotonNetwork.time + GameTimes));
             itemTime = 0;
             Next(4);
         }

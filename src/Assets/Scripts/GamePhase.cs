@@ -10,6 +10,11 @@ public class GamePhase : MonoBehaviour
     void Start()
     {
         transform.parent = GameManager.GM.transform;
+        // 마스터가 아닌 클라이언트는 단계의 종료 시각으로 남은 시간을 맞춘다
+        if (Kind > 0 && !PhotonNetwork.isMasterClient)
+        {
+            GameManager.GM.GameTimes = (int)pv.instantiationData[0] - (float)PhotonNetwork.time + (Kind == 1 ? GameManager.SeekTime : 0);
+        }
         if (Kind == 0)
         {
             GameManager.GM.GameWait = this;

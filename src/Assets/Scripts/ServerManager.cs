@@ -254,7 +254,7 @@ public class ServerManager : MonoBehaviour
                 }
                 else
                 {
-                    if (PlayerPrefs.GetInt("Channelvis", 0) == 0)
+                    if (PlayerPrefs.GetInt("Channelvis", 0) == 1)
                     {
                         OnJoinChannel(PlayerPrefs.GetString("Channel", "none"), true);
                     }
