@@ -129,15 +129,15 @@ public class Player_Controller : MonoBehaviour
 		{
 			return;
 		}
-		float num = 0.5f;
+		float depth = 0.5f;
 		if (MR != null)
 		{
-			num = MR.bounds.size.y * 0.5f;
+			depth = MR.bounds.size.y * 0.5f;
 		}
-		num += 0.09f;
+		depth += 0.09f;
 		if (GameManager.GM.MM.Type == 4)
 		{
-			if (ItemSkin.position.y < -5f - num)
+			if (ItemSkin.position.y < -5f - depth)
 			{
 				ItemSkin.position = new Vector3(ItemSkin.position.x, -5f, ItemSkin.position.z);
 			}
@@ -146,7 +146,7 @@ public class Player_Controller : MonoBehaviour
 				ItemSkin.localPosition = new Vector3(0f, 0f, 0f);
 			}
 		}
-		else if (ItemSkin.position.y < 0f - num)
+		else if (ItemSkin.position.y < 0f - depth)
 		{
 			ItemSkin.position = new Vector3(ItemSkin.position.x, 0f, ItemSkin.position.z);
 		}
@@ -193,9 +193,9 @@ public class Player_Controller : MonoBehaviour
 				return;
 			}
 			center = false;
-			Vector3[] array = ((GameManager.GM.MM.Type == 0) ? GameManager.GM.MM.OfficeItem : ((GameManager.GM.MM.Type == 1) ? GameManager.GM.MM.HouseItem : ((GameManager.GM.MM.Type == 2) ? GameManager.GM.MM.CampItem : ((GameManager.GM.MM.Type == 3) ? GameManager.GM.MM.ShopItem : ((GameManager.GM.MM.Type == 4) ? GameManager.GM.MM.DemolitionItem : ((GameManager.GM.MM.Type == 5) ? GameManager.GM.MM.VillageItem : ((GameManager.GM.MM.Type == 6) ? GameManager.GM.MM.DungeonItem : ((GameManager.GM.MM.Type != 7) ? ((GameManager.GM.MM.Type == 8) ? GameManager.GM.MM.StreetItem : GameManager.GM.MM.CastleItem) : GameManager.GM.MM.ConsItem))))))));
-			Vector3 vector = array[Random.Range(0, array.Length)];
-			base.transform.position = new Vector3(vector.x, 2.5f, vector.z);
+			Vector3[] items = ((GameManager.GM.MM.Type == 0) ? GameManager.GM.MM.OfficeItem : ((GameManager.GM.MM.Type == 1) ? GameManager.GM.MM.HouseItem : ((GameManager.GM.MM.Type == 2) ? GameManager.GM.MM.CampItem : ((GameManager.GM.MM.Type == 3) ? GameManager.GM.MM.ShopItem : ((GameManager.GM.MM.Type == 4) ? GameManager.GM.MM.DemolitionItem : ((GameManager.GM.MM.Type == 5) ? GameManager.GM.MM.VillageItem : ((GameManager.GM.MM.Type == 6) ? GameManager.GM.MM.DungeonItem : ((GameManager.GM.MM.Type != 7) ? ((GameManager.GM.MM.Type == 8) ? GameManager.GM.MM.StreetItem : GameManager.GM.MM.CastleItem) : GameManager.GM.MM.ConsItem))))))));
+			Vector3 item = items[Random.Range(0, items.Length)];
+			base.transform.position = new Vector3(item.x, 2.5f, item.z);
 			checkcount = 0;
 			ViewManager.VM.Info.addText(LangManager.LM.getLang("outmap"), 3.5f);
 			if (Lock)
@@ -216,58 +216,58 @@ public class Player_Controller : MonoBehaviour
 			rb.isKinematic = true;
 		}
 		PlayerName = (string)pv.instantiationData[0];
-		int num = (int)pv.instantiationData[1];
+		int skin = (int)pv.instantiationData[1];
 		AI = (bool)pv.instantiationData[2];
 		secret = (bool)pv.instantiationData[3];
-		if (num > 1000)
+		if (skin > 1000)
 		{
 			move_speed = 0.9f;
 			if (GameManager.GM.MM.Type == 0)
 			{
-				SkinItemLang = num - 1000;
+				SkinItemLang = skin - 1000;
 			}
 			else if (GameManager.GM.MM.Type == 1)
 			{
-				SkinItemLang = num - 900;
+				SkinItemLang = skin - 900;
 			}
 			else if (GameManager.GM.MM.Type == 2)
 			{
-				SkinItemLang = num - 800;
+				SkinItemLang = skin - 800;
 			}
 			else if (GameManager.GM.MM.Type == 3)
 			{
-				SkinItemLang = num - 700;
+				SkinItemLang = skin - 700;
 			}
 			else if (GameManager.GM.MM.Type == 4)
 			{
-				SkinItemLang = num - 600;
+				SkinItemLang = skin - 600;
 			}
 			else if (GameManager.GM.MM.Type == 5)
 			{
-				SkinItemLang = num - 500;
+				SkinItemLang = skin - 500;
 			}
 			else if (GameManager.GM.MM.Type == 6)
 			{
-				SkinItemLang = num - 400;
+				SkinItemLang = skin - 400;
 			}
 			else if (GameManager.GM.MM.Type == 7)
 			{
-				SkinItemLang = num - 300;
+				SkinItemLang = skin - 300;
 			}
 			else if (GameManager.GM.MM.Type == 8)
 			{
-				SkinItemLang = num - 200;
+				SkinItemLang = skin - 200;
 			}
 			else if (GameManager.GM.MM.Type == 9)
 			{
-				SkinItemLang = num - 100;
+				SkinItemLang = skin - 100;
 			}
 			base.transform.parent = GameManager.GM.Hider;
-			GameObject obj = Object.Instantiate(Resources.Load("Player/Item/" + GameManager.GM.MM.Type + "/Item " + (num - 1000)) as GameObject, base.transform);
-			obj.transform.localPosition = new Vector3(0f, 0f, 0f);
-			obj.transform.localScale = new Vector3(1.25f, 1.25f, 1.25f);
-			obj.transform.rotation = base.transform.rotation;
-			ItemSkin = obj.transform;
+			GameObject item = Object.Instantiate(Resources.Load("Player/Item/" + GameManager.GM.MM.Type + "/Item " + (skin - 1000)) as GameObject, base.transform);
+			item.transform.localPosition = new Vector3(0f, 0f, 0f);
+			item.transform.localScale = new Vector3(1.25f, 1.25f, 1.25f);
+			item.transform.rotation = base.transform.rotation;
+			ItemSkin = item.transform;
 			PCTeam = PunTeams.Team.blue;
 			if (pv.instantiationData.Length > 5 && (bool)pv.instantiationData[5])
 			{
@@ -284,7 +284,7 @@ public class Player_Controller : MonoBehaviour
 				GameManager.GM.HM.setHP(1);
 				if (MR != null)
 				{
-					BoxCollider boxCollider = obj.AddComponent<BoxCollider>();
+					BoxCollider boxCollider = item.AddComponent<BoxCollider>();
 					boxCollider.isTrigger = true;
 					boxCollider.size = new Vector3(boxCollider.size.x * 0.4f, boxCollider.size.y * 0.25f, boxCollider.size.z * 0.4f);
 				}
@@ -296,10 +296,10 @@ public class Player_Controller : MonoBehaviour
 		{
 			move_speed = 1.05f;
 			base.transform.parent = GameManager.GM.Seeker;
-			GameObject gameObject = Object.Instantiate(Resources.Load("Player/Skin/Skin " + num) as GameObject, base.transform);
-			gameObject.transform.localPosition = new Vector3(0f, 0f, 0f);
-			gameObject.transform.localScale = new Vector3(1f, 1f, 1f);
-			if (num > 180)
+			GameObject skinObject = Object.Instantiate(Resources.Load("Player/Skin/Skin " + skin) as GameObject, base.transform);
+			skinObject.transform.localPosition = new Vector3(0f, 0f, 0f);
+			skinObject.transform.localScale = new Vector3(1f, 1f, 1f);
+			if (skin > 180)
 			{
 				ani.avatar = GameManager.GM.avatar2;
 			}
@@ -307,14 +307,14 @@ public class Player_Controller : MonoBehaviour
 			{
 				ani.avatar = GameManager.GM.avatar;
 			}
-			gameObject.transform.rotation = base.transform.rotation;
+			skinObject.transform.rotation = base.transform.rotation;
 			PCTeam = PunTeams.Team.red;
 			if (pv.isMine && !AI)
 			{
 				GetComponent<BoxCollider>().enabled = true;
 				GameManager.GM.JC.setController(1);
 				GameManager.GM.HM.setHP(5);
-				Head = gameObject.GetComponent<HeadFind>();
+				Head = skinObject.GetComponent<HeadFind>();
 				Invoke("RotateType", 0.5f);
 				punf = (float)Screen.width / 100f;
 			}
@@ -346,8 +346,8 @@ public class Player_Controller : MonoBehaviour
 		{
 			if (pv.instantiationData.Length >= 7)
 			{
-				string[] array = ((string)pv.instantiationData[6]).Split(':');
-				TM.color = new Color(float.Parse(array[0]), float.Parse(array[1]), float.Parse(array[2]));
+				string[] colors = ((string)pv.instantiationData[6]).Split(':');
+				TM.color = new Color(float.Parse(colors[0]), float.Parse(colors[1]), float.Parse(colors[2]));
 			}
 		}
 		catch (System.Exception ex)
@@ -388,37 +388,37 @@ public class Player_Controller : MonoBehaviour
 
 	private GameObject AI_FindHiderTarget()
 	{
-		GameObject gameObject;
+		GameObject target;
 		if (Random.Range(0, 100) <= 12 && GameManager.GM.Hider.childCount > 0)
 		{
-			gameObject = GameManager.GM.Hider.GetChild(Random.Range(0, GameManager.GM.Hider.childCount)).gameObject;
+			target = GameManager.GM.Hider.GetChild(Random.Range(0, GameManager.GM.Hider.childCount)).gameObject;
 		}
 		else
 		{
-			gameObject = GameManager.GM.MM.getObject(GameManager.GM.MM.Type)[0].transform.GetChild(Random.Range(0, GameManager.GM.MM.getObject(GameManager.GM.MM.Type)[0].transform.childCount)).gameObject;
+			target = GameManager.GM.MM.getObject(GameManager.GM.MM.Type)[0].transform.GetChild(Random.Range(0, GameManager.GM.MM.getObject(GameManager.GM.MM.Type)[0].transform.childCount)).gameObject;
 		}
-		if (gameObject.GetActive())
+		if (target.GetActive())
 		{
 			MoveTarget = false;
-			return gameObject;
+			return target;
 		}
 		return AI_FindHiderTarget();
 	}
 
 	private Transform AI_FindHideTarget()
 	{
-		Transform transform;
+		Transform target;
 		if (Random.Range(0, 5) <= 3)
 		{
-			transform = GameManager.GM.MM.getObject(GameManager.GM.MM.Type)[0].transform.GetChild(Random.Range(0, GameManager.GM.MM.getObject(GameManager.GM.MM.Type)[0].transform.childCount)).transform;
-			if (!transform.gameObject.GetActive())
+			target = GameManager.GM.MM.getObject(GameManager.GM.MM.Type)[0].transform.GetChild(Random.Range(0, GameManager.GM.MM.getObject(GameManager.GM.MM.Type)[0].transform.childCount)).transform;
+			if (!target.gameObject.GetActive())
 			{
-				return transform;
+				return target;
 			}
 			return AI_FindHideTarget();
 		}
-		transform = GameManager.GM.MM.getHidePoint();
-		return transform;
+		target = GameManager.GM.MM.getHidePoint();
+		return target;
 	}
 
 	private void CheckMoveHider()
@@ -491,7 +491,7 @@ public class Player_Controller : MonoBehaviour
 						}
 						else if (Vector3.Distance(new Vector3(base.transform.position.x, 0f, base.transform.position.z), new Vector3(AITarget.position.x, 0f, AITarget.position.z)) < 3f)
 						{
-							Transform transform = AITarget;
+							Transform target = AITarget;
 							AITarget = null;
 							NMA.SetDestination(base.transform.position);
 							ani.SetFloat("Speed", 0f);
@@ -500,13 +500,13 @@ public class Player_Controller : MonoBehaviour
 								if (Random.Range(0, 10) < 8)
 								{
 									yield return new WaitForSecondsRealtime(Random.Range(1f, 2f));
-									Hit(transform);
+									Hit(target);
 								}
 							}
 							else if (Random.Range(0, 10) < 3)
 							{
 								yield return new WaitForSecondsRealtime(Random.Range(1f, 2f));
-								Hit(transform);
+								Hit(target);
 							}
 						}
 						else
@@ -788,15 +788,15 @@ public class Player_Controller : MonoBehaviour
 						for (int i = 0; i < GameManager.GM.Hider.childCount; i++)
 						{
 							Transform child = GameManager.GM.Hider.GetChild(i);
-							Player_Controller component = child.GetComponent<Player_Controller>();
-							if (!component.secret)
+							Player_Controller pc = child.GetComponent<Player_Controller>();
+							if (!pc.secret)
 							{
-								component.TM.gameObject.SetActive(true);
+								pc.TM.gameObject.SetActive(true);
 								if (child.GetChild(2).GetComponent<MeshRenderer>() != null)
 								{
 									Material material = child.GetChild(2).GetComponent<MeshRenderer>().material;
 									material.shader = GameManager.GM.shader;
-									component.TM.transform.localPosition = new Vector3(0f, component.transform.GetChild(2).GetComponent<MeshRenderer>().bounds.size.y + 1f, 0f);
+									pc.TM.transform.localPosition = new Vector3(0f, pc.transform.GetChild(2).GetComponent<MeshRenderer>().bounds.size.y + 1f, 0f);
 								}
 							}
 						}
@@ -936,11 +936,11 @@ public class Player_Controller : MonoBehaviour
 	[PunRPC]
 	public void HitBoomRPC(object[] o)
 	{
-		GameObject gameObject = Object.Instantiate(Resources.Load("Object/Boom"), (Vector3)o[0], (Quaternion)o[1]) as GameObject;
-		Rigidbody component = gameObject.GetComponent<Rigidbody>();
-		component.AddForce((Vector3)o[2], ForceMode.VelocityChange);
-		component.AddTorque(new Vector3(0f, 15f, 0f));
-		gameObject.GetComponent<Object_Boom>().Setting(this);
+		GameObject boom = Object.Instantiate(Resources.Load("Object/Boom"), (Vector3)o[0], (Quaternion)o[1]) as GameObject;
+		Rigidbody body = boom.GetComponent<Rigidbody>();
+		body.AddForce((Vector3)o[2], ForceMode.VelocityChange);
+		body.AddTorque(new Vector3(0f, 15f, 0f));
+		boom.GetComponent<Object_Boom>().Setting(this);
 	}
 
 	public void HitBoom()
@@ -960,16 +960,16 @@ public class Player_Controller : MonoBehaviour
 		}
 	}
 
-	public void Hit(Vector3 vvv)
+	public void Hit(Vector3 point)
 	{
-		Ray ray = Camera.main.ScreenPointToRay(vvv);
+		Ray ray = Camera.main.ScreenPointToRay(point);
 		RaycastHit hitInfo;
-		if (!(vvv.x > (float)Screen.width / 800f * 175f) || !(vvv.x < (float)Screen.width / 800f * 605f) || !Physics.Raycast(ray, out hitInfo, 20f))
+		if (!(point.x > (float)Screen.width / 800f * 175f) || !(point.x < (float)Screen.width / 800f * 605f) || !Physics.Raycast(ray, out hitInfo, 20f))
 		{
 			return;
 		}
-		Vector3 vector = ray.origin + ray.direction * (hitInfo.distance - 0.1f);
-		if (!(Vector3.Distance(vector, ViewPoint.position) < 4.7f))
+		Vector3 hitPoint = ray.origin + ray.direction * (hitInfo.distance - 0.1f);
+		if (!(Vector3.Distance(hitPoint, ViewPoint.position) < 4.7f))
 		{
 			timef = 0.1f;
 			ViewManager.VM.Info.addText(LangManager.LM.getLang("farrange"), 2f);
@@ -978,25 +978,25 @@ public class Player_Controller : MonoBehaviour
 		timef = 1f;
 		if (hitInfo.collider.CompareTag("Player"))
 		{
-			Player_Controller component = hitInfo.transform.GetComponent<Player_Controller>();
-			if (!component.Alive || component.PCTeam != PunTeams.Team.blue)
+			Player_Controller pc = hitInfo.transform.GetComponent<Player_Controller>();
+			if (!pc.Alive || pc.PCTeam != PunTeams.Team.blue)
 			{
 				return;
 			}
 			ani.SetBool("Hit", true);
 			object[] value = new object[3]
 			{
-				vector,
+				hitPoint,
 				PlayerName,
 				0
 			};
 			TagCount++;
 			value[2] = TagCount;
-			component.pv.RPC("HitRPC", PhotonTargets.All, value);
+			pc.pv.RPC("HitRPC", PhotonTargets.All, value);
 			System.Text.StringBuilder stringBuilder = new System.Text.StringBuilder();
-			stringBuilder.Append(component.PlayerName);
+			stringBuilder.Append(pc.PlayerName);
 			stringBuilder.Append(" (");
-			stringBuilder.Append(LangManager.LM.getLang(component.SkinItemLang.ToString()));
+			stringBuilder.Append(LangManager.LM.getLang(pc.SkinItemLang.ToString()));
 			stringBuilder.Append(")");
 			stringBuilder.Append(LangManager.LM.getLang("hasfound"));
 			if (TagCount >= 2)
@@ -1010,13 +1010,13 @@ public class Player_Controller : MonoBehaviour
 			if (GameManager.GM.Hider.childCount <= 1)
 			{
 				ViewManager.VM.Alert.addText(LangManager.LM.getLang("lasttag"), 4f);
-				GameManager.GM.getPointPlay(vector);
+				GameManager.GM.getPointPlay(hitPoint);
 			}
-			GameManager.GM.getPointPlay(vector);
+			GameManager.GM.getPointPlay(hitPoint);
 			return;
 		}
 		ani.SetBool("Hit", true);
-		pv.RPC("HitEffRPC", PhotonTargets.All, vector);
+		pv.RPC("HitEffRPC", PhotonTargets.All, hitPoint);
 		if (!((float)GameManager.GM.GameTimes <= 49f) && GameManager.GM.HM.HPHit(-1))
 		{
 			Alive = (ObscuredBool)false;
