@@ -29,7 +29,7 @@ public class Player_Controller : MonoBehaviour
 
 	public AudioSource ASWalk;
 
-	public ObscuredBool Alive = (ObscuredBool)true;
+	public ObscuredBool Alive = true;
 
 	public string PlayerName = "Player";
 
@@ -39,7 +39,7 @@ public class Player_Controller : MonoBehaviour
 
 	private int AIHP = 5;
 
-	private ObscuredFloat time = (ObscuredFloat)0f;
+	private ObscuredFloat time = 0f;
 
 	public bool AI;
 
@@ -83,49 +83,49 @@ public class Player_Controller : MonoBehaviour
 	{
 		if (GameManager.GM.MM.Type == 0)
 		{
-			base.transform.rotation = Quaternion.Euler(new Vector3(0f, 90f, 0f));
+			transform.rotation = Quaternion.Euler(new Vector3(0f, 90f, 0f));
 		}
 		else if (GameManager.GM.MM.Type == 1)
 		{
-			base.transform.rotation = Quaternion.Euler(new Vector3(0f, 270f, 0f));
+			transform.rotation = Quaternion.Euler(new Vector3(0f, 270f, 0f));
 		}
 		else if (GameManager.GM.MM.Type == 2)
 		{
-			base.transform.rotation = Quaternion.Euler(new Vector3(0f, 180f, 0f));
+			transform.rotation = Quaternion.Euler(new Vector3(0f, 180f, 0f));
 		}
 		else if (GameManager.GM.MM.Type == 3)
 		{
-			base.transform.rotation = Quaternion.Euler(new Vector3(0f, 0f, 0f));
+			transform.rotation = Quaternion.Euler(new Vector3(0f, 0f, 0f));
 		}
 		else if (GameManager.GM.MM.Type == 4)
 		{
-			base.transform.rotation = Quaternion.Euler(new Vector3(0f, 270f, 0f));
+			transform.rotation = Quaternion.Euler(new Vector3(0f, 270f, 0f));
 		}
 		else if (GameManager.GM.MM.Type == 5)
 		{
-			base.transform.rotation = Quaternion.Euler(new Vector3(0f, 180f, 0f));
+			transform.rotation = Quaternion.Euler(new Vector3(0f, 180f, 0f));
 		}
 		else if (GameManager.GM.MM.Type == 6)
 		{
-			base.transform.rotation = Quaternion.Euler(new Vector3(0f, 0f, 0f));
+			transform.rotation = Quaternion.Euler(new Vector3(0f, 0f, 0f));
 		}
 		else if (GameManager.GM.MM.Type == 7)
 		{
-			base.transform.rotation = Quaternion.Euler(new Vector3(0f, 90f, 0f));
+			transform.rotation = Quaternion.Euler(new Vector3(0f, 90f, 0f));
 		}
 		else if (GameManager.GM.MM.Type == 8)
 		{
-			base.transform.rotation = Quaternion.Euler(new Vector3(0f, 270f, 0f));
+			transform.rotation = Quaternion.Euler(new Vector3(0f, 270f, 0f));
 		}
 		else if (GameManager.GM.MM.Type == 9)
 		{
-			base.transform.rotation = Quaternion.Euler(new Vector3(0f, 270f, 0f));
+			transform.rotation = Quaternion.Euler(new Vector3(0f, 270f, 0f));
 		}
 	}
 
 	private void CheckZero()
 	{
-		if (!(ItemSkin != null))
+		if (ItemSkin == null)
 		{
 			return;
 		}
@@ -143,7 +143,7 @@ public class Player_Controller : MonoBehaviour
 			}
 			else if (ItemSkin.position.y > -5f)
 			{
-				ItemSkin.localPosition = new Vector3(0f, 0f, 0f);
+				ItemSkin.localPosition = Vector3.zero;
 			}
 		}
 		else if (ItemSkin.position.y < 0f - depth)
@@ -152,7 +152,7 @@ public class Player_Controller : MonoBehaviour
 		}
 		else if (ItemSkin.position.y > 0f)
 		{
-			ItemSkin.localPosition = new Vector3(0f, 0f, 0f);
+			ItemSkin.localPosition = Vector3.zero;
 		}
 	}
 
@@ -185,7 +185,7 @@ public class Player_Controller : MonoBehaviour
 
 	private void CheckLand()
 	{
-		if (!Physics.Raycast(base.transform.position + Vector3.up * 5f, Vector3.down, out var _, 15f, 1 << LayerMask.NameToLayer("Land")) || center)
+		if (!Physics.Raycast(transform.position + Vector3.up * 5f, Vector3.down, out var _, 15f, 1 << LayerMask.NameToLayer("Land")) || center)
 		{
 			checkcount++;
 			if (checkcount < 4)
@@ -195,7 +195,7 @@ public class Player_Controller : MonoBehaviour
 			center = false;
 			Vector3[] items = ((GameManager.GM.MM.Type == 0) ? GameManager.GM.MM.OfficeItem : ((GameManager.GM.MM.Type == 1) ? GameManager.GM.MM.HouseItem : ((GameManager.GM.MM.Type == 2) ? GameManager.GM.MM.CampItem : ((GameManager.GM.MM.Type == 3) ? GameManager.GM.MM.ShopItem : ((GameManager.GM.MM.Type == 4) ? GameManager.GM.MM.DemolitionItem : ((GameManager.GM.MM.Type == 5) ? GameManager.GM.MM.VillageItem : ((GameManager.GM.MM.Type == 6) ? GameManager.GM.MM.DungeonItem : ((GameManager.GM.MM.Type != 7) ? ((GameManager.GM.MM.Type == 8) ? GameManager.GM.MM.StreetItem : GameManager.GM.MM.CastleItem) : GameManager.GM.MM.ConsItem))))))));
 			Vector3 item = items[Random.Range(0, items.Length)];
-			base.transform.position = new Vector3(item.x, 2.5f, item.z);
+			transform.position = new Vector3(item.x, 2.5f, item.z);
 			checkcount = 0;
 			ViewManager.VM.Info.addText(LangManager.LM.getLang("outmap"), 3.5f);
 			if (Lock)
@@ -262,11 +262,11 @@ public class Player_Controller : MonoBehaviour
 			{
 				SkinItemLang = skin - 100;
 			}
-			base.transform.parent = GameManager.GM.Hider;
-			GameObject item = Object.Instantiate(Resources.Load("Player/Item/" + GameManager.GM.MM.Type + "/Item " + (skin - 1000)) as GameObject, base.transform);
-			item.transform.localPosition = new Vector3(0f, 0f, 0f);
+			transform.parent = GameManager.GM.Hider;
+			GameObject item = Instantiate(Resources.Load("Player/Item/" + GameManager.GM.MM.Type + "/Item " + (skin - 1000)) as GameObject, transform);
+			item.transform.localPosition = Vector3.zero;
 			item.transform.localScale = new Vector3(1.25f, 1.25f, 1.25f);
-			item.transform.rotation = base.transform.rotation;
+			item.transform.rotation = transform.rotation;
 			ItemSkin = item.transform;
 			PCTeam = PunTeams.Team.blue;
 			if (pv.instantiationData.Length > 5 && (bool)pv.instantiationData[5])
@@ -277,7 +277,7 @@ public class Player_Controller : MonoBehaviour
 					ViewManager.VM.Count.setCount(8);
 				}
 			}
-			MR = base.transform.GetChild(2).GetComponent<MeshRenderer>();
+			MR = transform.GetChild(2).GetComponent<MeshRenderer>();
 			if (pv.isMine && !AI)
 			{
 				GameManager.GM.JC.setController(2);
@@ -295,10 +295,10 @@ public class Player_Controller : MonoBehaviour
 		else
 		{
 			move_speed = 1.05f;
-			base.transform.parent = GameManager.GM.Seeker;
-			GameObject skinObject = Object.Instantiate(Resources.Load("Player/Skin/Skin " + skin) as GameObject, base.transform);
-			skinObject.transform.localPosition = new Vector3(0f, 0f, 0f);
-			skinObject.transform.localScale = new Vector3(1f, 1f, 1f);
+			transform.parent = GameManager.GM.Seeker;
+			GameObject skinObject = Instantiate(Resources.Load("Player/Skin/Skin " + skin) as GameObject, transform);
+			skinObject.transform.localPosition = Vector3.zero;
+			skinObject.transform.localScale = Vector3.one;
 			if (skin > 180)
 			{
 				ani.avatar = GameManager.GM.avatar2;
@@ -307,7 +307,7 @@ public class Player_Controller : MonoBehaviour
 			{
 				ani.avatar = GameManager.GM.avatar;
 			}
-			skinObject.transform.rotation = base.transform.rotation;
+			skinObject.transform.rotation = transform.rotation;
 			PCTeam = PunTeams.Team.red;
 			if (pv.isMine && !AI)
 			{
@@ -316,7 +316,7 @@ public class Player_Controller : MonoBehaviour
 				GameManager.GM.HM.setHP(5);
 				Head = skinObject.GetComponent<HeadFind>();
 				Invoke("RotateType", 0.5f);
-				punf = (float)Screen.width / 100f;
+				punf = Screen.width / 100f;
 			}
 		}
 		if (secret)
@@ -362,19 +362,19 @@ public class Player_Controller : MonoBehaviour
 		}
 		else
 		{
-			time = (ObscuredFloat)Random.Range(0f, 2.5f);
+			time = Random.Range(0f, 2.5f);
 			rb.isKinematic = true;
 			NMA = GetComponent<NavMeshAgent>();
 			StartCoroutine("AIThread");
 			if (PCTeam == PunTeams.Team.red)
 			{
-				if (base.transform.GetChild(2).GetChild(0).GetComponent<CapsuleCollider>() != null)
+				if (transform.GetChild(2).GetChild(0).GetComponent<CapsuleCollider>() != null)
 				{
-					base.transform.GetChild(2).GetChild(0).GetComponent<CapsuleCollider>().radius = 0.29f;
+					transform.GetChild(2).GetChild(0).GetComponent<CapsuleCollider>().radius = 0.29f;
 				}
 				else
 				{
-					base.transform.GetChild(2).GetChild(1).GetComponent<CapsuleCollider>().radius = 0.29f;
+					transform.GetChild(2).GetChild(1).GetComponent<CapsuleCollider>().radius = 0.29f;
 				}
 			}
 			else
@@ -426,7 +426,7 @@ public class Player_Controller : MonoBehaviour
 		for (int i = 0; i < GameManager.GM.Hider.childCount; i++)
 		{
 			Transform child = GameManager.GM.Hider.GetChild(i);
-			if (child.GetComponent<Rigidbody>().velocity.magnitude > 1f && Vector3.Distance(child.position, base.transform.position) < 10f)
+			if (child.GetComponent<Rigidbody>().velocity.magnitude > 1f && Vector3.Distance(child.position, transform.position) < 10f)
 			{
 				AITarget = child;
 				MoveTarget = true;
@@ -440,16 +440,16 @@ public class Player_Controller : MonoBehaviour
 		{
 			if (GameManager.GM.GameReady != null && GameManager.GM.Team == PunTeams.Team.red && PCTeam == PunTeams.Team.blue)
 			{
-				if (base.gameObject.layer != 8)
+				if (gameObject.layer != 8)
 				{
-					base.gameObject.layer = 8;
-					NGUITools.SetChildLayer(base.transform, 8);
+					gameObject.layer = 8;
+					NGUITools.SetChildLayer(transform, 8);
 				}
 			}
-			else if (base.gameObject.layer != 0)
+			else if (gameObject.layer != 0)
 			{
-				base.gameObject.layer = 0;
-				NGUITools.SetChildLayer(base.transform, 0);
+				gameObject.layer = 0;
+				NGUITools.SetChildLayer(transform, 0);
 			}
 			if (PhotonNetwork.isMasterClient)
 			{
@@ -478,22 +478,21 @@ public class Player_Controller : MonoBehaviour
 						{
 							if (time <= 3f)
 							{
-								ObscuredFloat obscuredFloat = time;
-								time = (ObscuredFloat)((float)obscuredFloat + Time.deltaTime);
+								time += Time.deltaTime;
 							}
 							else
 							{
-								time = (ObscuredFloat)Random.Range(-2f, 2.5f);
+								time = Random.Range(-2f, 2.5f);
 								AITarget = AI_FindHiderTarget().transform;
 								ani.SetFloat("Speed", 0f);
 								NMA.SetDestination(AITarget.position);
 							}
 						}
-						else if (Vector3.Distance(new Vector3(base.transform.position.x, 0f, base.transform.position.z), new Vector3(AITarget.position.x, 0f, AITarget.position.z)) < 3f)
+						else if (Vector3.Distance(new Vector3(transform.position.x, 0f, transform.position.z), new Vector3(AITarget.position.x, 0f, AITarget.position.z)) < 3f)
 						{
 							Transform target = AITarget;
 							AITarget = null;
-							NMA.SetDestination(base.transform.position);
+							NMA.SetDestination(transform.position);
 							ani.SetFloat("Speed", 0f);
 							if (MoveTarget)
 							{
@@ -520,38 +519,36 @@ public class Player_Controller : MonoBehaviour
 						{
 							if (time <= 3f)
 							{
-								ObscuredFloat obscuredFloat2 = time;
-								time = (ObscuredFloat)((float)obscuredFloat2 + Time.deltaTime);
+								time += Time.deltaTime;
 							}
 							else
 							{
-								time = (ObscuredFloat)Random.Range(-2f, 2.5f);
+								time = Random.Range(-2f, 2.5f);
 								AITarget = AI_FindHideTarget();
 								NMA.SetDestination(AITarget.position);
 							}
 						}
-						else if (Vector3.Distance(base.transform.position, AITarget.position) < 1f)
+						else if (Vector3.Distance(transform.position, AITarget.position) < 1f)
 						{
-							base.transform.rotation = AITarget.rotation;
+							transform.rotation = AITarget.rotation;
 							if (time <= 3f)
 							{
-								ObscuredFloat obscuredFloat3 = time;
-								time = (ObscuredFloat)((float)obscuredFloat3 + Time.deltaTime);
+								time += Time.deltaTime;
 							}
 							else
 							{
-								NMA.SetDestination(base.transform.position);
-								base.transform.rotation = AITarget.rotation;
+								NMA.SetDestination(transform.position);
+								transform.rotation = AITarget.rotation;
 								NMA.Stop();
 							}
 						}
-						else if (Vector3.Distance(base.transform.position, AITarget.position) < 4f && AITarget.position.y > 1f)
+						else if (Vector3.Distance(transform.position, AITarget.position) < 4f && AITarget.position.y > 1f)
 						{
-							NMA.Warp(new Vector3(base.transform.position.x, 1.7f, base.transform.position.z));
+							NMA.Warp(new Vector3(transform.position.x, 1.7f, transform.position.z));
 						}
 						if (NMA.velocity.magnitude <= 0f && AITarget != null)
 						{
-							base.transform.rotation = AITarget.rotation;
+							transform.rotation = AITarget.rotation;
 						}
 					}
 					else if (GameManager.GM.GameStart != null && PCTeam == PunTeams.Team.blue && NMA.velocity.magnitude > 0f)
@@ -559,7 +556,7 @@ public class Player_Controller : MonoBehaviour
 						NMA.Stop();
 						try
 						{
-							base.transform.rotation = AITarget.rotation;
+							transform.rotation = AITarget.rotation;
 						}
 						catch (System.Exception ex2)
 						{
@@ -569,19 +566,18 @@ public class Player_Controller : MonoBehaviour
 				}
 				else if (time <= 3f)
 				{
-					ObscuredFloat obscuredFloat4 = time;
-					time = (ObscuredFloat)((float)obscuredFloat4 + Time.fixedDeltaTime);
+					time += Time.fixedDeltaTime;
 				}
 				else
 				{
-					PhotonNetwork.Destroy(base.gameObject);
+					PhotonNetwork.Destroy(gameObject);
 				}
 			}
 			else
 			{
-				if (base.transform.localScale.x != 0.8f)
+				if (transform.localScale.x != 0.8f)
 				{
-					base.transform.localScale = new Vector3(0.8f, 0.8f, 0.8f);
+					transform.localScale = new Vector3(0.8f, 0.8f, 0.8f);
 				}
 				yield return new WaitForSecondsRealtime(1f);
 			}
@@ -591,7 +587,7 @@ public class Player_Controller : MonoBehaviour
 
 	private void Update()
 	{
-		if (!pv.isMine || AI || GameManager.GM.Team != PunTeams.Team.red || !(timef <= 0f) || !(GameManager.GM.GameStart != null))
+		if (!pv.isMine || AI || GameManager.GM.Team != PunTeams.Team.red || timef > 0f || GameManager.GM.GameStart == null)
 		{
 			return;
 		}
@@ -630,18 +626,18 @@ public class Player_Controller : MonoBehaviour
 				{
 					secrettime -= sectime;
 				}
-				if (base.gameObject.layer != 8)
+				if (gameObject.layer != 8)
 				{
-					base.gameObject.layer = 8;
-					NGUITools.SetChildLayer(base.transform, 8);
+					gameObject.layer = 8;
+					NGUITools.SetChildLayer(transform, 8);
 				}
 			}
 			else if (GameManager.GM.GameStart != null)
 			{
-				if (base.gameObject.layer != 0)
+				if (gameObject.layer != 0)
 				{
-					base.gameObject.layer = 0;
-					NGUITools.SetChildLayer(base.transform, 0);
+					gameObject.layer = 0;
+					NGUITools.SetChildLayer(transform, 0);
 				}
 				if (pv.isMine && GameManager.GM.fcamera.Target == null && !Lock)
 				{
@@ -653,25 +649,25 @@ public class Player_Controller : MonoBehaviour
 			{
 				if (GameManager.GM.MM.Type == 2 || GameManager.GM.MM.Type == 5 || GameManager.GM.MM.Type == 7 || GameManager.GM.MM.Type == 8 || GameManager.GM.MM.Type == 9)
 				{
-					if (base.transform.position.y > 5f)
+					if (transform.position.y > 5f)
 					{
-						base.transform.position = new Vector3(base.transform.position.x, 5f, base.transform.position.z);
+						transform.position = new Vector3(transform.position.x, 5f, transform.position.z);
 					}
 				}
-				else if (base.transform.position.y > 3.5f)
+				else if (transform.position.y > 3.5f)
 				{
-					base.transform.position = new Vector3(base.transform.position.x, 3.5f, base.transform.position.z);
+					transform.position = new Vector3(transform.position.x, 3.5f, transform.position.z);
 				}
 				if (GameManager.GM.MM.Type == 4)
 				{
-					if (base.transform.position.y < -6f)
+					if (transform.position.y < -6f)
 					{
-						base.transform.position = GameManager.GM.MM.HiderPoint[GameManager.GM.MM.Type];
+						transform.position = GameManager.GM.MM.HiderPoint[GameManager.GM.MM.Type];
 					}
 				}
-				else if (base.transform.position.y < -1f)
+				else if (transform.position.y < -1f)
 				{
-					base.transform.position = GameManager.GM.MM.HiderPoint[GameManager.GM.MM.Type];
+					transform.position = GameManager.GM.MM.HiderPoint[GameManager.GM.MM.Type];
 				}
 				if (ani.GetFloat("Speed") > 0f)
 				{
@@ -711,9 +707,9 @@ public class Player_Controller : MonoBehaviour
 						{
 							if (moving >= 4.5f)
 							{
-								if ((float)GameManager.GM.GameTimes > 4f)
+								if (GameManager.GM.GameTimes > 4f)
 								{
-									GameManager.GM.getPointMoving(base.transform.position + base.transform.up);
+									GameManager.GM.getPointMoving(transform.position + transform.up);
 								}
 								moving = 0f;
 							}
@@ -765,17 +761,16 @@ public class Player_Controller : MonoBehaviour
 				{
 					if (Head != null && Head.Head.localScale.x <= 0f)
 					{
-						Head.Head.localScale = new Vector3(1f, 1f, 1f);
+						Head.Head.localScale = Vector3.one;
 					}
 					if (time <= 3f)
 					{
-						ObscuredFloat obscuredFloat = time;
-						time = (ObscuredFloat)((float)obscuredFloat + Time.fixedDeltaTime);
+						time += Time.fixedDeltaTime;
 					}
 					else
 					{
 						GameManager.GM.JC.setController(0);
-						if (PCTeam == PunTeams.Team.blue && (float)GameManager.GM.GameTimes >= 164f && GameManager.GM.inGamePlayerCount > 1 && !GameManager.GM.rev && Random.Range(0, 2) == 0)
+						if (PCTeam == PunTeams.Team.blue && GameManager.GM.GameTimes >= 164f && GameManager.GM.inGamePlayerCount > 1 && !GameManager.GM.rev && Random.Range(0, 2) == 0)
 						{
 							GameManager.GM.AdmobCall(true);
 						}
@@ -802,24 +797,24 @@ public class Player_Controller : MonoBehaviour
 						}
 						ViewManager.VM.Info.addDontVisibleText(LangManager.LM.getLang("opserver"), 1f);
 						GameManager.GM.Gamein = false;
-						PhotonNetwork.Destroy(base.gameObject);
+						PhotonNetwork.Destroy(gameObject);
 					}
 				}
 				else if (GameManager.GM.GameStart != null && Head != null && Head.Head.localScale.x > 0f)
 				{
-					Head.Head.localScale = new Vector3(0f, 0f, 0f);
+					Head.Head.localScale = Vector3.zero;
 				}
 			}
 			else
 			{
-				if (base.transform.localScale.x != 0.8f)
+				if (transform.localScale.x != 0.8f)
 				{
-					base.transform.localScale = new Vector3(0.8f, 0.8f, 0.8f);
+					transform.localScale = new Vector3(0.8f, 0.8f, 0.8f);
 				}
 				if (!Alive)
 				{
-					NGUITools.DestroyChildren(base.transform);
-					base.transform.parent = GameManager.GM.MM.Temp;
+					NGUITools.DestroyChildren(transform);
+					transform.parent = GameManager.GM.MM.Temp;
 				}
 				if (ASWalk.volume != 0.7f)
 				{
@@ -866,20 +861,20 @@ public class Player_Controller : MonoBehaviour
 			AIHP--;
 			if (AIHP <= 0)
 			{
-				Alive = (ObscuredBool)false;
-				time = (ObscuredFloat)3f;
+				Alive = false;
+				time = 3f;
 			}
 		}
 		else
 		{
-			Alive = (ObscuredBool)false;
+			Alive = false;
 			if (pv.isMine)
 			{
 				ViewManager.VM.Alert.addText((string)o[1] + LangManager.LM.getLang("findyou"), 5f);
 				ViewManager.VM.Info.addText(LangManager.LM.getLang("rank1") + GameManager.GM.Hider.childCount + LangManager.LM.getLang("rank2"), 10f);
 				if (GameManager.GM.HM.HPHit(-1))
 				{
-					time = (ObscuredFloat)3f;
+					time = 3f;
 					ViewPoint.localPosition = new Vector3(0f, 9f, -4f);
 					ViewPoint.localRotation = Quaternion.Euler(new Vector3(45f, 0f, 0f));
 					if (GameManager.GM.fcamera.Target != null)
@@ -927,16 +922,16 @@ public class Player_Controller : MonoBehaviour
 		AIHP--;
 		if (AIHP <= 0)
 		{
-			Alive = (ObscuredBool)false;
+			Alive = false;
 			ani.SetBool("Alive", false);
-			time = (ObscuredFloat)0f;
+			time = 0f;
 		}
 	}
 
 	[PunRPC]
 	public void HitBoomRPC(object[] o)
 	{
-		GameObject boom = Object.Instantiate(Resources.Load("Object/Boom"), (Vector3)o[0], (Quaternion)o[1]) as GameObject;
+		GameObject boom = Instantiate(Resources.Load("Object/Boom"), (Vector3)o[0], (Quaternion)o[1]) as GameObject;
 		Rigidbody body = boom.GetComponent<Rigidbody>();
 		body.AddForce((Vector3)o[2], ForceMode.VelocityChange);
 		body.AddTorque(new Vector3(0f, 15f, 0f));
@@ -950,9 +945,9 @@ public class Player_Controller : MonoBehaviour
 			timef = 1f;
 			object[] value = new object[3]
 			{
-				new Vector3(base.transform.position.x, base.transform.position.y + 1.5f, base.transform.position.z) + base.transform.forward,
-				base.transform.rotation,
-				base.transform.forward * 20f + base.transform.up * 1f
+				new Vector3(transform.position.x, transform.position.y + 1.5f, transform.position.z) + transform.forward,
+				transform.rotation,
+				transform.forward * 20f + transform.up * 1f
 			};
 			pv.RPC("HitBoomRPC", PhotonTargets.All, value);
 			GameManager.GM.JC.BoomButton1.SetActive(false);
@@ -964,12 +959,12 @@ public class Player_Controller : MonoBehaviour
 	{
 		Ray ray = Camera.main.ScreenPointToRay(point);
 		RaycastHit hitInfo;
-		if (!(point.x > (float)Screen.width / 800f * 175f) || !(point.x < (float)Screen.width / 800f * 605f) || !Physics.Raycast(ray, out hitInfo, 20f))
+		if (point.x <= Screen.width / 800f * 175f || point.x >= Screen.width / 800f * 605f || !Physics.Raycast(ray, out hitInfo, 20f))
 		{
 			return;
 		}
 		Vector3 hitPoint = ray.origin + ray.direction * (hitInfo.distance - 0.1f);
-		if (!(Vector3.Distance(hitPoint, ViewPoint.position) < 4.7f))
+		if (Vector3.Distance(hitPoint, ViewPoint.position) >= 4.7f)
 		{
 			timef = 0.1f;
 			ViewManager.VM.Info.addText(LangManager.LM.getLang("farrange"), 2f);
@@ -1017,10 +1012,10 @@ public class Player_Controller : MonoBehaviour
 		}
 		ani.SetBool("Hit", true);
 		pv.RPC("HitEffRPC", PhotonTargets.All, hitPoint);
-		if (!((float)GameManager.GM.GameTimes <= 49f) && GameManager.GM.HM.HPHit(-1))
+		if (GameManager.GM.GameTimes > 49f && GameManager.GM.HM.HPHit(-1))
 		{
-			Alive = (ObscuredBool)false;
-			time = (ObscuredFloat)0f;
+			Alive = false;
+			time = 0f;
 			ani.SetBool("Alive", false);
 			ViewManager.VM.Alert.addText(LangManager.LM.getLang("dead"), 4f);
 			ViewPoint.localPosition = new Vector3(0f, 9f, -4f);
