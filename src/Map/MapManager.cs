@@ -191,9 +191,9 @@ public class MapManager : MonoBehaviour {
     private GameObject getmapItem() {
         GameObject g = null;
         int r = 0;
-        if ((float)GameManager.GM.GameTimes > 124f) {
+        if (GameManager.GM.GameTimes > 124f) {
             r = Random.Range(0, 3);
-        } else  if ((float)GameManager.GM.GameTimes > 64f) {
+        } else  if (GameManager.GM.GameTimes > 64f) {
             r = Random.Range(0, 5);
         } else {
             r = Random.Range(1, 5);

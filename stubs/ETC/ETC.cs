@@ -1,13 +1,9 @@
-// Stand-in for Easy Touch Controls: the button and joystick types the scripts name. The host turns typed commands
-// into their events.
+// Stand-in for Easy Touch Controls: the button type the scripts name. The host turns typed commands into the
+// events of its joysticks and buttons.
 using UnityEngine;
 
-public class ETCBase : MonoBehaviour { }
-
-public class ETCButton : ETCBase
+public class ETCButton : MonoBehaviour
 {
     public Sprite normalSprite;
     public Sprite pressedSprite;
 }
-
-public class ETCJoystick : ETCBase { }

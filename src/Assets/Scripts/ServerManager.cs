@@ -55,7 +55,6 @@ public class ServerManager : MonoBehaviour
         }
 
         Application.Quit();
-        ETCJoystick joystick = new ETCJoystick();
     }
 
     public virtual void Update()

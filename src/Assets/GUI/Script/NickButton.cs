@@ -75,7 +75,7 @@ public class NickButton : MonoBehaviour {
 			GameManager.GM.NickName = n;
 			Nick.SetActive(false);
 			click = false;
-		}else if(www.text.Trim().ToString().Equals("exist")){
+		}else if(www.text.Trim().Equals("exist")){
 			ViewManager.VM.Alert.addText(LangManager.LM.getLang("nickexist"),3f);
 			click = false;
 		}else{

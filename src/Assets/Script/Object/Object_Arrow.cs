@@ -4,7 +4,7 @@ public class Object_Arrow : MonoBehaviour {
 
 	Transform target;
 	bool b;
-	Vector3 v = new Vector3 (0f,0f,0f);
+	Vector3 v = Vector3.zero;
 	void FixedUpdate () {
 		if (target != null) {
 			transform.LookAt (target.position);

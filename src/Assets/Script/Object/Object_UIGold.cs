@@ -15,7 +15,7 @@ public class Object_UIGold : MonoBehaviour {
 				time -= Time.fixedDeltaTime;
 			}else{
 				if(!goldgo){
-					transform.localPosition = new Vector3(0f,0f, 0f);
+					transform.localPosition = Vector3.zero;
 					GameManager.GM.addGold(gold);
 					goldgo = true;
 				}
