@@ -69,6 +69,13 @@ public class HiderTests
         Vector3 view = Camera.main.transform.position;
         p.Do("look");
         Assert.NotEqual(view, Camera.main.transform.position);
+        int west = 0;
+        for (int i = 0; i < 200; i++)
+        {
+            p.Do("look");
+            if (System.Math.Abs(Camera.main.transform.rotation.eulerAngles.y - 90f) < 1f) west++;
+        }
+        Assert.InRange(west, 30, 70);
     }
 
     [Fact]
@@ -80,7 +87,7 @@ public class HiderTests
         Me.pv.RPC("HitRPC", PhotonTargets.All, new object[] { Me.transform.position, "Recca", 1 });
         p.Do("wait 4");
         GameManager.GM.AdmobCall(true);
-        string screen = p.Do("revive", "wait 2");
+        string screen = p.Do("revive", "wait 10");
         Assert.Contains("Info: You have revived", screen);
         Assert.Contains("Count: 7", screen);
         Assert.Equal(PunTeams.Team.blue, GameManager.GM.Team);

@@ -27,8 +27,10 @@ public class NicknameTests
     public void DialogRefusesShortSpacedAndBracketedNames()
     {
         using Play p = new Play();
-        string screen = p.Do("wait 2", "nick Al", "wait 1", "nick  Bob", "wait 1", "nick A[1]", "wait 1");
+        string screen = p.Do("wait 2", "nick Al", "nick  Bob", "nick A[1]", "wait 1.5");
         Assert.Contains("Alert: Make the nickname at least 3 letters", screen);
+        Assert.DoesNotContain("Alert: Spaces cannot be used", screen);
+        screen = p.Do("wait 6");
         Assert.Contains("Alert: Spaces cannot be used", screen);
         Assert.Contains("Alert: Characters which are not allowed are included", screen);
         Assert.Equal("", GameManager.GM.NickName);
@@ -37,12 +39,17 @@ public class NicknameTests
     [Fact]
     public void RenameCosts300Coins()
     {
+        using NickServer server = new NickServer();
         using Play p = Play.Named("Alice");
         Assert.Contains("Alert: Insufficient coins!", p.Do("rename Dave", "wait 5"));
         GameManager.GM.addGold(350);
         string screen = p.Do("rename Dave") + p.Until(() => !UnityEngine.GameObject.Find("Loading")) + p.Do("wait 5");
         Assert.Contains("Alert: Dave Welcome!", screen);
         Assert.Contains("OptionName: Dave", p.Do("panel option"));
+        Assert.Equal(50, GameManager.GM.getGold());
+        GameManager.GM.addGold(300);
+        p.Do("rename Erin");
+        Assert.Contains("Alert: Erin Welcome!", p.Until(() => !UnityEngine.GameObject.Find("Loading")) + p.Do("wait 5"));
         Assert.Equal(50, GameManager.GM.getGold());
     }
 

@@ -58,6 +58,8 @@ public class OptionTests
         if (pc.PCTeam == PunTeams.Team.blue) Assert.False(pc.TM.gameObject.activeInHierarchy);
         p.Do("secret off");
         Assert.False(GameManager.GM.Secret);
+        p.Do("wait 5", "secret on", "wait 4");
+        Assert.NotNull(GameObject.Find("SecretInfo"));
     }
 
     [Fact]

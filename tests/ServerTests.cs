@@ -32,7 +32,7 @@ public class ServerTests
     {
         using Play p = Play.Named("Alice");
         Room room = PhotonNetwork.room;
-        string screen = p.Do("channel", "wait 4", "channel a[b", "wait 4");
+        string screen = p.Do("channel", "wait 4", "channel a[b", "wait 8");
         Assert.Contains("Alert: Please Enter Channel Name!", screen);
         Assert.Contains("Alert: Characters which are not allowed are included", screen);
         Assert.Same(room, PhotonNetwork.room);

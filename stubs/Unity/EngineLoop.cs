@@ -130,7 +130,7 @@ namespace UnityEngine
             invokes.Add(new InvokeEntry { owner = mb, name = name, due = Time.time + time - 0.0001f, rate = rate });
         }
 
-        internal static void CancelInvokes(MonoBehaviour mb) { invokes.RemoveAll(i => i.owner == (object)mb); }
+        internal static void CancelInvokes(MonoBehaviour mb, string name) { invokes.RemoveAll(i => i.owner == (object)mb && (name == null || i.name == name)); }
 
         internal static Coroutine StartCoroutine(MonoBehaviour mb, string name)
         {
@@ -198,7 +198,7 @@ namespace UnityEngine
             else if (obj is Component c)
             {
                 c.destroyed = true;
-                if (c is MonoBehaviour mb) { StopCoroutines(mb, null); CancelInvokes(mb); }
+                if (c is MonoBehaviour mb) { StopCoroutines(mb, null); CancelInvokes(mb, null); }
                 if (c is Transform) return;
                 c.gameObject.components.Remove(c);
             }

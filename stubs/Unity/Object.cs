@@ -169,6 +169,7 @@ namespace UnityEngine
         public void InvokeRepeating(string methodName, float time, float repeatRate) { EngineLoop.AddInvoke(this, methodName, time, repeatRate); }
         public Coroutine StartCoroutine(string methodName) { return EngineLoop.StartCoroutine(this, methodName); }
         public void StopCoroutine(string methodName) { EngineLoop.StopCoroutines(this, methodName); }
+        public void CancelInvoke(string methodName) { EngineLoop.CancelInvokes(this, methodName); }
     }
 
     public class ScriptableObject : Object { }

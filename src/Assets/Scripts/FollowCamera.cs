@@ -49,7 +49,7 @@ public class FollowCamera : MonoBehaviour
     {
         if (Target == null)
         {
-            int Rand = Random.Range(0, 5);
+            int Rand = Random.Range(0, 4);
             Transform SecretView = GameManager.GM.Hider.GetChild(Random.Range(0, GameManager.GM.Hider.childCount));
             if (!SecretView.GetComponent<Player_Controller>().secret)
             {

@@ -20,6 +20,7 @@ public class Secret : MonoBehaviour
             }
             t.SetActive(true);
 
+            CancelInvoke("bb");
             Invoke("bb", 8);
         }
         else

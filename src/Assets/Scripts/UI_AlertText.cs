@@ -28,6 +28,7 @@ public class UI_AlertText : MonoBehaviour
 	{
 		Q.Add (new object[3]{s, t, false});
 		ss = true;
+		StopCoroutine("AlertThread");
 		StartCoroutine("AlertThread");
 	}
 
@@ -36,6 +37,7 @@ public class UI_AlertText : MonoBehaviour
 		if (Q.Count <= 1) {
 			Q.Add (new object[3]{s, t, false});
 			ss = true;
+			StopCoroutine("AlertThread");
 			StartCoroutine("AlertThread");
 		}
 	}
@@ -44,6 +46,7 @@ public class UI_AlertText : MonoBehaviour
 	{
 		Q.Add (new object[3]{s, t, true});
 		ss = true;
+		StopCoroutine("AlertThread");
 		StartCoroutine("AlertThread");
 	}
 

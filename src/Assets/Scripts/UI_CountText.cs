@@ -29,6 +29,8 @@ public class UI_CountText : MonoBehaviour
     public void dontCount()
     {
         count = 0;
+        StopCoroutine("CountThread");
+        UL.text = " ";
     }
 
     void pcount()

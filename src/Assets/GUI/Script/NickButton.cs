@@ -18,6 +18,7 @@ public class NickButton : MonoBehaviour {
 			}else{
 				n = nick;
 				ViewManager.VM.Loading.SetActive(true);
+				change = false;
 				StartCoroutine("Add");
 				click = true;
 			}
@@ -95,6 +96,7 @@ public class NickButton : MonoBehaviour {
 			ViewManager.VM.inMenu();
 			GameManager.GM.NickName = n;
 			Nick.SetActive(false);
+			click = false;
 		}
 		
 		ViewManager.VM.Loading.SetActive(false);
